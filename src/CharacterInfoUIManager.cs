@@ -84,9 +84,7 @@ public class CharacterInfoUIManager : MonoBehaviour
                 }
                 else
                 {
-                    // Values between the bands, 0.85 to 0.90 and 0.35 to 0.40, match no branch and
-                    // keep the previous colour and text.
-                    if (curStatusPoint <= .85 && curStatusPoint > 0.40)
+                    if (curStatusPoint > 0.4f)
                     {
                         moodBar.GetComponent<Image>().color = new Color(0.9f, 0.55f, 0.18f);
                         moodStatus.text = "Good";
@@ -94,7 +92,7 @@ public class CharacterInfoUIManager : MonoBehaviour
                     }
                     else
                     {
-                        if (curStatusPoint <= .35 && curStatusPoint > 0)
+                        if (curStatusPoint > 0)
                         {
                             moodBar.GetComponent<Image>().color = new Color(0.9f, 0.18f, 0.18f);
                             moodStatus.text = "Tired";

@@ -73,9 +73,11 @@ public class GameOverUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Has an empty body, so it neither sets alreadyUseRevive nor changes any state.
+    /// Uses up the run's revive after the ad, as ReviveByCoins does after paying.
     /// </summary>
     public void ReviveByAds()
     {
+        Advertisement.Show();
+        alreadyUseRevive = true;
     }
 }

@@ -77,24 +77,20 @@ public class GameStateManager : MonoBehaviour
     void Start()
     {
         i = this;
-        // Because gameState was just set to titlescreenMode, the roomMode check below cannot pass
-        // here, so RemoveInstructions is never subscribed.
         gameState = GameState.titlescreenMode;
         coinsUI.enabled = false;
         shopDefaultColor = petShopButton.image.color;
 
         if (startJumpingInstructions != null)
         {
-            if (gameState == GameState.roomMode && TouchManager.i.touchedObject.tag == "Characters")
-            {
-                TouchManager.OnTouch += RemoveInstructions; //Remove Start Instructions when player tap on pet
-            }
+            TouchManager.OnTouch += RemoveInstructions; //Remove Start Instructions when player tap on pet
         }
     }
 
     void RemoveInstructions()
     {
-        startJumpingInstructions.gameObject.SetActive(false);
+        if (gameState == GameState.roomMode && TouchManager.i.touchedObject != null && TouchManager.i.touchedObject.tag == "Characters")
+            startJumpingInstructions.gameObject.SetActive(false);
     }
 
     /// <summary>

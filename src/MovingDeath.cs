@@ -41,8 +41,7 @@ public class MovingDeath : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        // moveNow is not reset here, so after the first run it is already true when the object is
-        // enabled again.
+        moveNow = false;
         rb2D.velocity = new Vector2(0, 0);
         transform.position = initialPos;
         StartCoroutine(StartMoving());

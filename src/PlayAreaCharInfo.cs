@@ -34,9 +34,7 @@ public class PlayAreaCharInfo : MonoBehaviour
                 hitPoints.text = curCharScript.curHitPoints + "/" + curCharScript.hitPoints;
                 charIcon.sprite = curCharScript.headIcon;
 
-                // If both fields are ints, this is integer division: 50/100 gives 0 and the bar
-                // stays empty until HP is full.
-                float hpRatio = curCharScript.curHitPoints / curCharScript.hitPoints;
+                float hpRatio = (float)curCharScript.curHitPoints / curCharScript.hitPoints;
                 hpBar.rectTransform.localScale = new Vector3(hpRatio, 1, 1);
 
                 charName.text = curCharScript.petName;

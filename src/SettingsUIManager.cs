@@ -17,6 +17,10 @@ public class SettingsUIManager : MonoBehaviour
     public Button deleteDataYes;
     public Button deleteDataNo;
 
+    private void Start() {
+        UpdateUI();
+    }
+
     /// <summary>
     /// A missing key counts as 1 (on), the same default SoundManager uses.
     /// </summary>
