@@ -69,8 +69,7 @@ public static class Host
         }
         Input.Press(new Vector3(540, 960, 0), true);
         Engine.Frame();
-        button.onClick.Invoke();
-        Engine.Frame();
+        Engine.Frame(button.onClick.Invoke);
         return true;
     }
 
@@ -83,9 +82,11 @@ public static class Host
             Console.WriteLine("No visible input field " + name);
             return false;
         }
-        field.text = text;
-        field.onEndEdit.Invoke(text);
-        Engine.Frame();
+        Engine.Frame(() =>
+        {
+            field.text = text;
+            field.onEndEdit.Invoke(text);
+        });
         return true;
     }
 

@@ -127,7 +127,7 @@ public static class Scene
         GameObject wallpaper = Make("Wallpaper", room);
         wallpaper.AddComponent<SpriteRenderer>();
         room.AddComponent<RoomManager>().decoration = new[] { new DecorationTypeList { decorationType = "Wallpaper", decoration = wallpaper } };
-        Box(Make("Floor", room, 0, -1.5f), 12, 16, true);
+        Box(Make("Floor", room), 40, 40, true);
         Bound("Bound_Top", room, 0, 6, 14, 2);
         Bound("Bound_Bottom", room, 0, -9, 14, 2);
         Bound("Bound_Left", room, -6, -1.5f, 2, 18);

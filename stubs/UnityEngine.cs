@@ -196,7 +196,9 @@ namespace UnityEngine
                 if (behaviour.gameObject.activeInHierarchy) Wake(behaviour);
         }
 
-        public static void Frame()
+        /// <summary>One frame; the host's UI action (a click, an edit) runs where Unity's event
+        /// system does, after physics and before the Updates.</summary>
+        public static void Frame(Action userInterface = null)
         {
             foreach (MonoBehaviour behaviour in Live())
                 if (!behaviour.started && behaviour.awakened && Runs(behaviour))
@@ -209,6 +211,7 @@ namespace UnityEngine
                 Each("FixedUpdate");
                 Physics2D.Step(Time.deltaTime);
             }
+            userInterface?.Invoke();
             Each("Update");
             StepRoutines();
             MEC.Timing.Step();
@@ -476,7 +479,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public float sqrMagnitude => x * x + y * y + z * z;
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -675,7 +677,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
     }
 
     public class ParticleSystem : Component
@@ -690,15 +691,14 @@ namespace UnityEngine
     {
         public float volume = 1;
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = clip != null;
-            if (isPlaying && volume > 0) Debug.Log("♪ music: " + clip.name);
+            if (clip != null && volume > 0) Debug.Log("♪ music: " + clip.name);
         }
 
-        public void Stop() => isPlaying = false;
+        // Nothing is played, so there is nothing to stop.
+        public void Stop() { }
 
         public void PlayOneShot(AudioClip sound)
         {
