@@ -22,6 +22,8 @@ public static class Program
 
 public static class Host
 {
+    const string Usage = "Commands: tap X Y, click NAME, type NAME TEXT, wait SECONDS, show, quit";
+
     /// <summary>Runs one command line; false for quit.</summary>
     public static bool Run(string line)
     {
@@ -38,12 +40,12 @@ public static class Host
                 case "wait": Wait(Number(words[1])); break;
                 case "show": Show(); break;
                 case "quit": return false;
-                default: Console.WriteLine("Commands: tap X Y, click NAME, type NAME TEXT, wait SECONDS, show, quit"); break;
+                default: Console.WriteLine(Usage); break;
             }
         }
         catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
         {
-            Console.WriteLine("Usage: tap X Y, click NAME, type NAME TEXT, wait SECONDS, show, quit");
+            Console.WriteLine(Usage);
         }
         return true;
     }
@@ -95,8 +97,6 @@ public static class Host
     {
         for (int i = 0; i < Math.Round(seconds / Time.unscaledDeltaTime); i++) Engine.Frame();
     }
-
-    public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 
     static Canvas CanvasOf(GameObject target)
     {
