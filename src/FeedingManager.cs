@@ -67,7 +67,7 @@ public class FeedingManager : MonoBehaviour
             else{
                 // On desktop a drop also needs the touched object to be named "Floor", so clicks
                 // elsewhere in the scene do nothing.
-                if(Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject() && TouchManager.i.touchedObject.name == "Floor"){
+                if(Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject() && TouchManager.i.touchedObject != null && TouchManager.i.touchedObject.name == "Floor"){
                     if(!GameStateManager.i.foodShop.enabled) PreDropFood();
                 }
             }           
@@ -124,8 +124,8 @@ public class FeedingManager : MonoBehaviour
             foodPreview.enabled = true;
             foodAmount.enabled = true;
 
-            // Needs curFood to be in the list; an index of -1 here throws.
-            curFood = curFoodList[findFoodIndex(curFood)];
+            // A curFood that is not in the list falls back to the first entry.
+            curFood = curFoodList[Mathf.Clamp(findFoodIndex(curFood), 0, curFoodList.Count - 1)];
     
             foodName.text = curFoodList[findFoodIndex(curFood)].name;
             foodPreview.sprite = curFoodList[findFoodIndex(curFood)].food.GetComponent<SpriteRenderer>().sprite;

@@ -16,7 +16,7 @@ public class TouchManager : MonoBehaviour
         i = this;
     }
 
-    void FixedUpdate()
+    void Update()
     {
         // Taps on UI go to OnUITouch; taps anywhere else go to OnTouch. For touches the UI check
         // uses the finger id.
@@ -34,8 +34,8 @@ public class TouchManager : MonoBehaviour
             // the tap.
             RaycastHit2D hitInfo = Physics2D.Raycast(new Vector2(touchPosWorld.x, touchPosWorld.y), Camera.main.transform.forward);
             if (GameStateManager.i.gameState == GameStateManager.GameState.roomMode) {
-                touchedObject = hitInfo.transform.gameObject;
-                Debug.Log("Touched " + touchedObject.transform.name);
+                touchedObject = hitInfo.transform != null ? hitInfo.transform.gameObject : null;
+                if (touchedObject != null) Debug.Log("Touched " + touchedObject.transform.name);
             }
 
             if (OnTouch != null)

@@ -125,6 +125,9 @@ public class JobTests
         Host.Click("ShopClose");
         Assert.True(Host.Click("Feed"));
         Assert.Equal("Meat", FeedingManager.i.foodName.text);
+        Host.Tap(0, -30);
+        Assert.DoesNotContain(Play.Log, m => m.Contains("Exception"));
+        Assert.Null(GameObject.FindGameObjectWithTag("Food"));
 
         DropFoodBeside(pet);
         Assert.Equal(0, PlayerPrefs.GetInt("Meat"));
@@ -251,7 +254,9 @@ public class JobTests
         Assert.Equal(at, pet.transform.position);
         Assert.Equal(time, Time.time);
 
+        Play.Log.Clear();
         Assert.True(Host.Click("Resume"));
+        Assert.Contains("♪ sound: Button Tap", Play.Log);
         Assert.Equal(1, Time.timeScale);
         Host.Wait(0.2f);
         Assert.NotEqual(at.y, pet.transform.position.y);
