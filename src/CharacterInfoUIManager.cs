@@ -28,9 +28,13 @@ public class CharacterInfoUIManager : MonoBehaviour
     private void Start()
     {
         i = this;
-        // Subscribes to the static event in Start without ever unsubscribing, so the handler stays
-        // attached to this instance.
+        // Subscribes to the static event in Start; OnDestroy unsubscribes it.
         TouchManager.OnTouch += ShowCharInfo;
+    }
+
+    private void OnDestroy()
+    {
+        TouchManager.OnTouch -= ShowCharInfo;
     }
 
    

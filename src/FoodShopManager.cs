@@ -84,9 +84,7 @@ public class FoodShopManager : MonoBehaviour
                     PlayerPrefs.SetInt(f.fooddata.name, 1);
                 }
 
-                // foodAmount is set one higher than the saved count, so with 3 saved the label
-                // shows x4.
-                f.fooddata.foodAmount = PlayerPrefs.GetInt(f.fooddata.name) + 1;
+                f.fooddata.foodAmount = PlayerPrefs.GetInt(f.fooddata.name);
 
                 //Deduct the required amount coins 
                 PlayerPrefs.SetInt("Coins", Mathf.Clamp(PlayerPrefs.GetInt("Coins", 0) - f.fooddata.price, 0, 99999));

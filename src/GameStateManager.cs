@@ -87,6 +87,11 @@ public class GameStateManager : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        TouchManager.OnTouch -= RemoveInstructions;
+    }
+
     void RemoveInstructions()
     {
         if (gameState == GameState.roomMode && TouchManager.i.touchedObject != null && TouchManager.i.touchedObject.tag == "Characters")

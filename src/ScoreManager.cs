@@ -64,7 +64,7 @@ public class ScoreManager : MonoBehaviour
     }
 
     private void UpdateHighScore() {
-        if(score > highScore)
+        if(Mathf.RoundToInt(score) > highScore)
         {
             // Score is a float and is rounded for storage, e.g. 1234.6 is saved as 1235 and sent
             // to the leaderboard.
