@@ -348,13 +348,13 @@ public class GameStateManager : MonoBehaviour
         foreach (GameObject c in GameObject.FindGameObjectsWithTag("Characters"))
         {
             SpriteRenderer[] renderers = c.GetComponentsInChildren<SpriteRenderer>();
-            SkinnedMeshRenderer[] renderers2 = c.GetComponentsInChildren<SkinnedMeshRenderer>();
+            SkinnedMeshRenderer[] skinnedRenderers = c.GetComponentsInChildren<SkinnedMeshRenderer>();
             foreach (SpriteRenderer r in renderers)
             {
                 r.enabled = false;
             }
 
-            foreach (SkinnedMeshRenderer r in renderers2) 
+            foreach (SkinnedMeshRenderer r in skinnedRenderers) 
             {
                 r.enabled = false;
             }
@@ -366,12 +366,12 @@ public class GameStateManager : MonoBehaviour
         foreach (GameObject c in GameObject.FindGameObjectsWithTag("Characters"))
         {
             SpriteRenderer[] renderers = c.GetComponentsInChildren<SpriteRenderer>();
-            SkinnedMeshRenderer[] renderers2 = c.GetComponentsInChildren<SkinnedMeshRenderer>();
+            SkinnedMeshRenderer[] skinnedRenderers = c.GetComponentsInChildren<SkinnedMeshRenderer>();
             foreach (SpriteRenderer r in renderers)
             {
                 r.enabled = true;
             }
-            foreach (SkinnedMeshRenderer r in renderers2)
+            foreach (SkinnedMeshRenderer r in skinnedRenderers)
             {
                 r.enabled = true;
             }
