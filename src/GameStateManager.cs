@@ -134,7 +134,7 @@ public class GameStateManager : MonoBehaviour
 
         // defaultCamSize is read from CameraScript, so the play mode zoom of 24 does not carry
         // back into the room.
-        CameraScript.i.GetComponent<Camera>().orthographicSize = CameraScript.i.GetComponent<CameraScript>().defaultCamSize;
+        CameraScript.i.GetComponent<Camera>().orthographicSize = CameraScript.i.defaultCamSize;
         RemoveGeneratedObjects();
         fallingParticle.gameObject.SetActive(false);
 
