@@ -22,7 +22,7 @@ public static class Scene
         cameraObject.tag = "MainCamera";
         cameraObject.transform.position = new Vector3(0, 0, -10);
         cameraObject.AddComponent<Camera>().orthographicSize = 10;
-        cameraObject.AddComponent<CameraScript>().defaultCamSize = 10;
+        cameraObject.AddComponent<CameraScript>();
 
         GameObject managers = Make("GameManagers");
         GameStateManager gsm = managers.AddComponent<GameStateManager>();

@@ -56,7 +56,7 @@ public class AchievementsManager : MonoBehaviour
         }
     }
 
-    // Only the lists are cleared; DeleteData wipes the saved progress right after.
+    // Only the entries in memory are reset; DeleteData wipes the saved progress right after.
     public void ClearAchievements()
     {
         foreach (Achievement achievement in achievementList)

@@ -680,8 +680,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play(bool withChildren = true) => isPlaying = true;
+        // Nothing is drawn, so playing does nothing.
+        public void Play(bool withChildren = true) { }
     }
 
     /// <summary>Prints what starts playing at a volume above 0: Play is the music, PlayOneShot a
@@ -728,8 +728,7 @@ namespace UnityEngine
 
     /// <summary>A plain stand-in, not a physics engine: gravity moves bodies, a falling body stops
     /// on top of a solid collider without a body (one-way platforms), and overlapping boxes where
-    /// one is a trigger and one has a body get OnTriggerEnter2D, OnTriggerStay2D and
-    /// OnTriggerExit2D.</summary>
+    /// one is a trigger and one has a body get OnTriggerEnter2D, then OnTriggerStay2D.</summary>
     public static class Physics2D
     {
         static List<(Collider2D, Collider2D)> touching = new List<(Collider2D, Collider2D)>();
@@ -809,12 +808,6 @@ namespace UnityEngine
                     string message = touching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
                     Engine.SendAll(a.gameObject, message, b);
                     Engine.SendAll(b.gameObject, message, a);
-                }
-            foreach (var (a, b) in touching.Except(now).ToList())
-                if (!a.Dead && !b.Dead && a.enabled && b.enabled)
-                {
-                    Engine.SendAll(a.gameObject, "OnTriggerExit2D", b);
-                    Engine.SendAll(b.gameObject, "OnTriggerExit2D", a);
                 }
             touching = now;
         }
